@@ -138,8 +138,8 @@ public class HydraMovement : MonoBehaviour {
             }
         }
         // rpm × 6 gives degrees per second (360 / 60), e.g. 100 rpm is 600°/s. Each mesh follows
-        // the opposite collider.
-        leftWheelMesh.transform.Rotate((rightWheelCollider.rpm * 6) * Time.deltaTime, 0, 0);
-        rightWheelMesh.transform.Rotate((leftWheelCollider.rpm * 6) * Time.deltaTime, 0, 0);
+        // its own collider.
+        leftWheelMesh.transform.Rotate((leftWheelCollider.rpm * 6) * Time.deltaTime, 0, 0);
+        rightWheelMesh.transform.Rotate((rightWheelCollider.rpm * 6) * Time.deltaTime, 0, 0);
 	}
 }

@@ -64,8 +64,7 @@ public class RagdollEnabler : MonoBehaviour {
 		CreateRigidBody(leftLegLower, limbMass);
 		CreateRigidBody(leftLegUpper, limbMass);
 		
-		// The head uses bodyAngleLimit; headAngleLimit is never read.
-		CreateJoint(head, chest, bodyAngleLimit);
+		CreateJoint(head, chest, headAngleLimit);
 		CreateJoint(chest, hip, bodyAngleLimit);
 		CreateJoint(rightArmLower, rightArmUpper, limbAngleLimit);
 		// Calling this twice adds a second joint to each part, since joints are added unchecked.

@@ -569,9 +569,8 @@ public class CitAI : MonoBehaviour {
                     //if the ant has not been assigned a dance & is close enough to charge, select dance number
                     if (danceNumber == 0)
                     {
-                        // Random.Range with ints excludes the upper bound, so only 1 or 2 is
-                        // picked.
-                        danceNumber = Random.Range(1, 3);
+                        // Random.Range with ints excludes the upper bound, so 4 picks 1 to 3.
+                        danceNumber = Random.Range(1, 4);
 
                         string anim = "Dancing" + danceNumber.ToString();
                         if (lastAnim != anim)
@@ -646,8 +645,8 @@ public class CitAI : MonoBehaviour {
 			dir *= speed * Time.fixedDeltaTime;
 			controller.SimpleMove (dir);
 			if (Vector3.Distance (transform.position, path.vectorPath[currentWaypoint]) < nextWaypointDistance) {
-				currentWaypoint++;
-                // After the increment the index can equal vectorPath.Count on the last waypoint.
+                // The last waypoint stays the target until reachedDestination is true.
+				if (currentWaypoint < path.vectorPath.Count - 1) currentWaypoint++;
                 Vector3 positionDir = (path.vectorPath[currentWaypoint] - transform.position).normalized;
                 Quaternion targetRot = transform.rotation;
                 targetRot.SetLookRotation(positionDir);
