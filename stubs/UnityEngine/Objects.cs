@@ -53,8 +53,6 @@ namespace UnityEngine
 
 		public string tag { get; set; }
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
