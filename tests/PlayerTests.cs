@@ -77,7 +77,7 @@ public class PlayerTests : SceneTest
 	public void CartSpinsWithTheRightStickAndTurnsTowardTheLeftStick()
 	{
 		PlayerMotor cart = ExampleScene.Cart();
-		WheelCollider[] wheels = { cart.leftWheelEmpty.GetComponent<WheelCollider>(), cart.rightWheelEmpty.GetComponent<WheelCollider>(), cart.frontLeftWheelEmpty.GetComponent<WheelCollider>(), cart.frontRightWheelEmpty.GetComponent<WheelCollider>() };
+		WheelCollider[] wheels = Children<WheelCollider>(cart);
 		Right.JoystickX = 0.5f;
 		Left.JoystickX = 1;
 		Engine.Run(1);
@@ -92,8 +92,8 @@ public class PlayerTests : SceneTest
 	public void AirborneCartTiltsWithTheSticksAndStopsSpinningWhenCentred()
 	{
 		PlayerMotor cart = ExampleScene.Cart();
-		foreach (GameObject empty in new[] { cart.leftWheelEmpty, cart.rightWheelEmpty, cart.frontLeftWheelEmpty, cart.frontRightWheelEmpty })
-			empty.GetComponent<WheelCollider>().isGrounded = false;
+		foreach (WheelCollider wheel in Children<WheelCollider>(cart))
+			wheel.isGrounded = false;
 		Right.JoystickX = 0.5f;
 		Left.JoystickY = 1;
 		Engine.Run(1 / 60f);
@@ -112,8 +112,7 @@ public class PlayerTests : SceneTest
 		Right.SetButton(SixenseButtons.ONE, true);
 		Left.JoystickX = 1;
 		Engine.Run(0.1f, 0.02f);
-		foreach (GameObject empty in new[] { car.leftWheelEmpty, car.rightWheelEmpty, car.frontLeftWheelEmpty, car.frontRightWheelEmpty })
-			Assert.Equal(100, empty.GetComponent<WheelCollider>().motorTorque);
+		Assert.All(Children<WheelCollider>(car), w => Assert.Equal(100, w.motorTorque));
 		Assert.Equal(4, frontLeft.steerAngle);
 		Assert.Equal(Quaternion.Euler(0, -60, 0).y, car.frontLeftWheelMeshL.transform.localRotation.y, 3);
 		Assert.Equal(0, car.frontRightWheelMesh.transform.localRotation.y, 5);
@@ -123,7 +122,7 @@ public class PlayerTests : SceneTest
 	public void CarBrakesOnTwoReversesOnThreeSpinsInPlaceAndControlsItselfInTheAir()
 	{
 		WheelMotor car = ExampleScene.Car();
-		WheelCollider[] wheels = { car.leftWheelEmpty.GetComponent<WheelCollider>(), car.rightWheelEmpty.GetComponent<WheelCollider>(), car.frontLeftWheelEmpty.GetComponent<WheelCollider>(), car.frontRightWheelEmpty.GetComponent<WheelCollider>() };
+		WheelCollider[] wheels = Children<WheelCollider>(car);
 		Right.SetButton(SixenseButtons.TWO, true);
 		Right.SetButton(SixenseButtons.THREE, true);
 		Engine.Run(0.05f);
@@ -161,7 +160,7 @@ public class PlayerTests : SceneTest
 	public void SlowSwingOnlyPushesAFastOneCollectsAndAnOffSwatterHitsNothing()
 	{
 		CitShell shell = Shell();
-		CitShellCollectable[] pickups = ExampleScene.Collectables(3).transform.Cast<Transform>().Select(t => t.GetComponent<CitShellCollectable>()).ToArray();
+		CitShellCollectable[] pickups = Children<CitShellCollectable>(ExampleScene.Collectables(3));
 		PunchTrigger swatter = Swing(0.1f);
 		swatter.gameObject.SendMessage("OnTriggerEnter", shell.rightShell.collider);
 		swatter.gameObject.SendMessage("OnTriggerEnter", pickups[0].collider);

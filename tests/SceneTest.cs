@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +41,12 @@ public abstract class SceneTest
 		CitShell shell = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("CitShell"), spawn.transform.position, Quaternion.identity)).GetComponent<CitShell>();
 		shell.spawnPoint = spawn;
 		return shell;
+	}
+
+	// The T of each child of the component's object that has one, in order.
+	protected static T[] Children<T>(Component parent) where T : Component
+	{
+		return parent.transform.Cast<Transform>().Select(t => t.GetComponent<T>()).Where(c => c != null).ToArray();
 	}
 
 	// One physics step a frame.

@@ -141,7 +141,7 @@ public class ShellTests : SceneTest
 		SectorManager manager = ExampleScene.Sectors();
 		ChargeTower tower = ExampleScene.Tower();
 		tower.ActivateTower();
-		ChargeStation[] stations = tower.transform.Cast<Transform>().Select(t => t.GetComponent<ChargeStation>()).ToArray();
+		ChargeStation[] stations = Children<ChargeStation>(tower);
 		stations[0].SetCharging();
 		stations[1].charge = 60000;
 		foreach (int sector in new[] { 3, 3, 5, 4 }) {

@@ -154,7 +154,7 @@ public class WorkerTests : SceneTest
 	{
 		ChargeTower tower = ExampleScene.Tower();
 		tower.ActivateTower();
-		ChargeStation[] stations = tower.transform.Cast<Transform>().Select(t => t.GetComponent<ChargeStation>()).ToArray();
+		ChargeStation[] stations = Children<ChargeStation>(tower);
 		stations[0].charge = 600;
 		stations[1].charge = 400;
 		CitAI worker = Worker(new Vector3(10, 4, 0));

@@ -104,7 +104,6 @@ namespace UnityEngine
 					GameObject g = (GameObject)o;
 					if (g.transform.parentTransform != null)
 						g.transform.parentTransform.children.Remove(g.transform);
-					TakeOut(g);
 					Kill(g);
 				} else {
 					((Component)o).gameObject.components.Remove((Component)o);
@@ -141,6 +140,7 @@ namespace UnityEngine
 
 		private static void Kill(GameObject g)
 		{
+			scene.Remove(g);
 			g.destroyed = true;
 			foreach (Component c in g.components)
 				c.destroyed = true;
