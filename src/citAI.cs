@@ -520,6 +520,7 @@ public class CitAI : MonoBehaviour {
             FindRecharger();
             if (destinationStation == null)
             {
+                recharging = false;
                 waiting = true;
                 waitUntil = nowTime + 10;
                 if (lastAnim != "Idling")

@@ -99,6 +99,31 @@ public class WorkerTests : SceneTest
 	}
 
 	[Fact]
+	public void SpentWorkersTakeTurnsAtTheOneRecharger()
+	{
+		ExampleScene.Tower().ActivateTower();
+		GameObject recharger = ExampleScene.Make("Recharger", null, new Vector3(0, 0, 10));
+		recharger.AddComponent<Recharger>().rechargeRate = 150;
+		recharger.tag = "Recharger";
+		CitAI[] workers = { Worker(new Vector3(8, 0, 5)), Worker(new Vector3(-8, 0, 5)) };
+		foreach (CitAI w in workers) {
+			w.waiting = true;
+			w.availableCharge = 0;
+			w.maxAvailableCharge = 400;
+		}
+		HashSet<CitAI> danced = new HashSet<CitAI>();
+		for (int step = 0; step < 1500; step++) {
+			Steps(1);
+			CitAI[] dancing = workers.Where(w => w.destinationStation == recharger && Enumerable.Range(1, 3).Any(d => w.citAnimator.GetBool("Dancing" + d))).ToArray();
+			Assert.True(dancing.Length < 2);
+			danced.UnionWith(dancing);
+			Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("Recharger"), g => g != recharger);
+		}
+		Assert.Equal(2, danced.Count);
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	[Fact]
 	public void FailedPathIsDroppedAndThePreviousKept()
 	{
 		CitAI worker = Worker(Vector3.zero);
