@@ -73,11 +73,30 @@ public class WorkerTests : SceneTest
 	}
 
 	[Fact]
+	public void RopedWorkerComesDownAfterRecoveringAndChargesAgain()
+	{
+		ChargeTower tower = ExampleScene.Tower();
+		tower.ActivateTower();
+		CitAI worker = Worker(new Vector3(12, 0, 6));
+		worker.waiting = true;
+		Engine.Run(6);
+		float charged = tower.chargeSource.sourceCharge;
+		Assert.True(charged > 0);
+		worker.roped = true;
+		Engine.Run(1);
+		worker.roped = false;
+		Engine.Run(30);
+		Assert.True(worker.transform.position.y < 1.5f);
+		Assert.True(worker.reachedDestination);
+		Assert.True(tower.chargeSource.sourceCharge > charged);
+	}
+
+	[Fact]
 	public void SpentWorkerDancesAtItsRechargerThenGoesBackToAStation()
 	{
 		List<CitAI> workers = new List<CitAI>();
 		for (int i = 0; i < 36; i++) {
-			Vector3 at = new Vector3(100 * i, 4, 0);
+			Vector3 at = new Vector3(100 * i, 0, 0);
 			ChargeTower tower = ExampleScene.Make("Tower", null, at).AddComponent<ChargeTower>();
 			tower.chargeSource = tower.gameObject.AddComponent<ChargeSource>();
 			ExampleScene.Make("Station", tower.gameObject, at + new Vector3(1, 0, 0)).AddComponent<ChargeStation>().SetNotCharging();
@@ -143,7 +162,7 @@ public class WorkerTests : SceneTest
 	public void WorkerThatCannotMoveIsBlownClearAfterThirtySteps()
 	{
 		ExampleScene.Tower().ActivateTower();
-		CitAI worker = Worker(new Vector3(10, 4, 0));
+		CitAI worker = Worker(new Vector3(10, 0, 0));
 		worker.speed = 0;
 		worker.waiting = true;
 		Steps(31);

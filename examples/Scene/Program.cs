@@ -15,8 +15,8 @@ public static class ExampleScene
 		RegisterPrefabs();
 		CitSpawnController spawner = Spawner(1, 4);
 		ChargeTower tower = Tower();
-		Make("Recharger1", null, new Vector3(5, 4, 10)).AddComponent<Recharger>().tag = "Recharger";
-		Make("Recharger2", null, new Vector3(-5, 4, 10)).AddComponent<Recharger>().tag = "Recharger";
+		Make("Recharger1", null, new Vector3(5, 0, 10)).AddComponent<Recharger>().tag = "Recharger";
+		Make("Recharger2", null, new Vector3(-5, 0, 10)).AddComponent<Recharger>().tag = "Recharger";
 		SectorManager sectors = Sectors();
 		RopeShot2 leftHand, rightHand;
 		HydraMovement player = Player(out leftHand, out rightHand);
@@ -160,14 +160,14 @@ public static class ExampleScene
 	}
 
 	// The tower holds the source, with stations of sectors 1 and 2 as its children, untagged until it
-	// is activated. Stations stand as high as a recovered worker.
+	// is activated.
 	public static ChargeTower Tower()
 	{
 		GameObject go = Make("ChargeTower", null, Vector3.zero);
 		ChargeTower tower = go.AddComponent<ChargeTower>();
 		tower.chargeSource = go.AddComponent<ChargeSource>();
 		for (int sector = 1; sector <= 2; sector++) {
-			ChargeStation station = Make("ChargeStation" + sector, go, new Vector3(sector == 1 ? 3 : -3, 4, 0)).AddComponent<ChargeStation>();
+			ChargeStation station = Make("ChargeStation" + sector, go, new Vector3(sector == 1 ? 3 : -3, 0, 0)).AddComponent<ChargeStation>();
 			station.sectorNumber = sector;
 			station.charge = 1000 * sector;
 		}

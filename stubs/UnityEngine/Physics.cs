@@ -75,11 +75,20 @@ namespace UnityEngine
 
 		public void Move(Vector3 motion) { transform.position += motion; }
 
-		// Moves at the speed's x and z for this frame; the ground holds the height.
+		float fallSpeed;
+
+		// Moves at the speed's x and z for this frame while gravity pulls it down onto the ground,
+		// flat at height 0; says whether it stands on the ground.
 		public bool SimpleMove(Vector3 speed)
 		{
-			transform.position += new Vector3(speed.x, 0, speed.z) * Time.deltaTime;
-			return true;
+			fallSpeed -= 9.81f * Time.deltaTime;
+			Vector3 position = transform.position + new Vector3(speed.x, fallSpeed, speed.z) * Time.deltaTime;
+			if (position.y <= 0) {
+				position.y = 0;
+				fallSpeed = 0;
+			}
+			transform.position = position;
+			return position.y == 0;
 		}
 	}
 
