@@ -72,10 +72,9 @@ namespace UnityEngine
 	public class CharacterController : Collider
 	{
 		public bool detectCollisions = true;
+		private float fallSpeed;
 
 		public void Move(Vector3 motion) { transform.position += motion; }
-
-		float fallSpeed;
 
 		// Moves at the speed's x and z for this frame while gravity pulls it down onto the ground,
 		// flat at height 0; says whether it stands on the ground.
