@@ -46,7 +46,7 @@ public void FixedUpdate () {
         Vector3 next = nextTarget.transform.position;
         // This asks for a new path every fixed step while endReached stays true; only
         // OnPathComplete clears the flag.
-        path = seeker.StartPath(transform.position,  next, OnPathComplete);
+        seeker.StartPath(transform.position,  next, OnPathComplete);
     }
     // Running past the last waypoint selects the next target, e.g. with 3 targets the index goes
     // 0, 1, 2, 0.

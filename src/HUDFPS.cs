@@ -45,8 +45,8 @@ public class HUDFPS : MonoBehaviour {
 	void Update()
 	{
 		timeleft -= Time.deltaTime;
-		// Dividing by deltaTime assumes a nonzero frame time; a pause with timeScale 0 adds zero.
-		accum += Time.timeScale/Time.deltaTime;
+		// A pause with timeScale 0 has a zero frame time and adds zero.
+		accum += Time.deltaTime > 0 ? Time.timeScale/Time.deltaTime : 0;
 		++frames;
 		
 		// Interval ended - update GUI text and start new interval

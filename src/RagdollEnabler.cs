@@ -26,8 +26,8 @@ public class RagdollEnabler : MonoBehaviour {
 	public float limbAngleLimit = 20;
 	
 	/// <summary>
-	/// The hinge axis is the diagonal (1,1,1). Only the upper limit is set, and limits take effect
-	/// only if useLimits is on.
+	/// The hinge axis is the diagonal (1,1,1). Only the upper limit is set, and useLimits turns it
+	/// on.
 	/// </summary>
 	private void CreateJoint(GameObject jointObject, GameObject attachedBody, float angle)
 	{
@@ -37,6 +37,7 @@ public class RagdollEnabler : MonoBehaviour {
 		JointLimits temp = joint.limits;
 		temp.max = angle;
 		joint.limits = temp;
+		joint.useLimits = true;
 	}
 	private void CreateRigidBody(GameObject bodyObject, float mass){
 		// An existing rigidbody is kept with its own mass.

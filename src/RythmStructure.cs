@@ -86,7 +86,7 @@ public class RythmStructure : MonoBehaviour
 		if (exitNode != null && flashAlpha > 0) {
 			Color flashColor = flashMat.color;
 			flashAlpha -= flashFadeRate;
-			flashColor.a = flashAlpha;
+			flashColor.a = flashAlpha / 255.0f;
 			flashMat.color = flashColor;
 		}
 	}
@@ -97,7 +97,7 @@ public class RythmStructure : MonoBehaviour
 			theAudio.PlayOneShot (audioClip);
 			flashAlpha = 255.0f;
 			Color flashColor = flashMat.color;
-			flashColor.a = flashAlpha;
+			flashColor.a = flashAlpha / 255.0f;
 			flashMat.color = flashColor;
 		}
 	}

@@ -239,6 +239,7 @@ public class CitAI : MonoBehaviour {
         gameObject.tag = "CitSpawning"; //prevents collision issues
 
         waiting = false;
+        recharging = false;
         lossParticles.Stop();
         underAttack = false;
         reachedDestination = false;
@@ -257,11 +258,14 @@ public class CitAI : MonoBehaviour {
         {
             destinationStationInfo.inUse = false;
             destinationStation = null;
+            destinationStationInfo.SetNotCharging();
+            destinationStationInfo = null;
         }
         if (rechargerInfo != null)
         {
             rechargerInfo.inUse = false;
             destinationStation = null;
+            rechargerInfo = null;
         }
     }
 
@@ -308,11 +312,13 @@ public class CitAI : MonoBehaviour {
             chargeSource = null;
             destinationStationInfo.connectedCit = null;
             destinationStationInfo.SetNotCharging();
+            destinationStationInfo = null;
         }
         if (rechargerInfo != null)
         {
             rechargerInfo.inUse = false;
             destinationStation = null;
+            rechargerInfo = null;
         }
 
         if (gameObject.GetComponent<Rigidbody>() == null)
@@ -330,6 +336,7 @@ public class CitAI : MonoBehaviour {
 
         lossParticles.Stop();
         waiting = false;
+        recharging = false;
         disabled = true;
         underAttack = false;
         reachedDestination = false;
@@ -411,10 +418,21 @@ public class CitAI : MonoBehaviour {
             targetRot.SetLookRotation(attackerDir);
             lossParticles.transform.rotation = targetRot;
             
-            // The attacker has moved on to another target, so the worker idles for 4 seconds and
-            // then looks for a new station.
+            // The attacker has moved on to another target, so the worker lets go of its station or
+            // recharger, idles for 4 seconds and then looks for a new station.
             if (attackerInfo.destinationCit != this.gameObject)
             {
+                if (destinationStationInfo != null)
+                {
+                    destinationStationInfo.SetNotCharging();
+                    destinationStationInfo = null;
+                }
+                if (rechargerInfo != null)
+                {
+                    rechargerInfo.inUse = false;
+                    rechargerInfo = null;
+                }
+                recharging = false;
                 waiting = true;
                 waitUntil = nowTime + 4;
                 underAttack = false;
@@ -517,6 +535,7 @@ public class CitAI : MonoBehaviour {
             // This needs destinationStationInfo to have been set by an earlier station search.
             destinationStationInfo.connectedCit = null;
             destinationStationInfo.SetNotCharging();
+            destinationStationInfo = null;
             FindRecharger();
             if (destinationStation == null)
             {
@@ -588,6 +607,7 @@ public class CitAI : MonoBehaviour {
                     availableCharge = maxAvailableCharge;
                     recharging = false;
                     rechargerInfo.inUse = false;
+                    rechargerInfo = null;
                     FindChargingStation();
                     if (destinationStation == null) //if no stations available
                     {
@@ -613,8 +633,7 @@ public class CitAI : MonoBehaviour {
                     }
                 }
             }
-
-            if (destinationStation != null && !waiting && availableCharge > 0 && !recharging && !roped && !underAttack && !disabled)
+            else if (destinationStation != null && !waiting && availableCharge > 0 && !recharging && !roped && !underAttack && !disabled)
             {
                 if (chargeSource == null)
                 {

@@ -182,7 +182,10 @@ public class PlayerTests : SceneTest
 	[Fact]
 	public void PunchedBummerLetsGoAndTheWorkerItAttackedWaitsThenMovesOn()
 	{
+		ExampleScene.Tower().ActivateTower();
 		CitAI worker = Worker(Vector3.zero);
+		worker.FindChargingStation();
+		GameObject station = worker.destinationStation;
 		GameObject bummer = ExampleScene.Make("Bummer", null, new Vector3(2, 0, 0));
 		BummerAI bummerInfo = bummer.AddComponent<BummerAI>();
 		bummerInfo.attacking = true;
@@ -201,6 +204,7 @@ public class PlayerTests : SceneTest
 		Steps(1);
 		Assert.False(worker.underAttack);
 		Assert.True(worker.waiting && worker.citAnimator.GetBool("Idling"));
+		Assert.Equal("ChargeStationNotUsed", station.tag);
 	}
 
 	[Fact]

@@ -119,8 +119,8 @@ public class RhythmTests : SceneTest
 		Engine.Run(0.05f);
 		manager.StartCoroutine(manager.NodeButtonPress());
 		Engine.Run(1.2f);
-		Assert.Equal(255, Held(leftHand).flasher.renderer.material.color.a);
-		Assert.Equal(255 - 72, Held(rightHand).flasher.renderer.material.color.a, 0);
+		Assert.Equal(1, Held(leftHand).flasher.renderer.material.color.a);
+		Assert.Equal((255 - 72) / 255f, Held(rightHand).flasher.renderer.material.color.a, 2);
 		Assert.NotEqual(0, Held(rightHand).flasher.transform.rotation.y);
 	}
 
@@ -137,6 +137,6 @@ public class RhythmTests : SceneTest
 		source.BeatEnable();
 		Assert.Contains("BeatStructure1", log.ToString());
 		Engine.Run(0.1f);
-		Assert.Equal(255, source.flasher.renderer.material.color.a);
+		Assert.Equal(1, source.flasher.renderer.material.color.a);
 	}
 }

@@ -92,13 +92,14 @@ public class ShellTests : SceneTest
 	}
 
 	[Fact]
-	public void HeadJointTakesTheHeadLimit()
+	public void JointsAreLimitedAndTheHeadTakesTheHeadLimit()
 	{
 		RagdollEnabler rag = Worker(Vector3.zero).GetComponent<RagdollEnabler>();
 		rag.headAngleLimit = 35;
 		rag.EnableRagdoll();
 		Assert.Equal(35, rag.head.GetComponent<HingeJoint>().limits.max);
 		Assert.Equal(20, rag.chest.GetComponent<HingeJoint>().limits.max);
+		Assert.True(rag.head.GetComponent<HingeJoint>().useLimits && rag.leftLegLower.GetComponent<HingeJoint>().useLimits);
 	}
 
 	[Fact]

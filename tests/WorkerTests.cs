@@ -107,10 +107,14 @@ public class WorkerTests : SceneTest
 			worker.chargeRate = 10;
 			workers.Add(worker);
 		}
-		Engine.Run(7);
+		Engine.Run(5);
 		Assert.All(workers, w => Assert.Equal("RechargerUsed", w.destinationStation.tag));
 		int[] dances = workers.Select(w => Enumerable.Range(1, 3).Single(d => w.citAnimator.GetBool("Dancing" + d))).Distinct().OrderBy(d => d).ToArray();
 		Assert.Equal(new[] { 1, 2, 3 }, dances);
+		while (workers[0].destinationStation.name != "Station")
+			Steps(1);
+		Assert.True(workers[0].citAnimator.GetBool("Walking"));
+		Assert.Null(workers[0].destinationStation.GetComponent<ChargeStation>().connectedCit);
 		Engine.Run(8);
 		Assert.All(workers, w => Assert.Equal("Station", w.destinationStation.name));
 		Assert.All(workers, w => Assert.True(w.availableCharge > 2900 && w.citAnimator.GetBool("Charging")));
@@ -137,9 +141,43 @@ public class WorkerTests : SceneTest
 			Assert.True(dancing.Length < 2);
 			danced.UnionWith(dancing);
 			Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("Recharger"), g => g != recharger);
+			// Roping the one that has recharged leaves the other its recharger.
+			if (danced.Count == 2 && dancing.Length == 1) {
+				Assert.Equal("RechargerUsed", recharger.tag);
+				workers.Single(w => w != dancing[0]).roped = true;
+			}
 		}
 		Assert.Equal(2, danced.Count);
 		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	[Fact]
+	public void SpentWorkerRopedOnItsWayToARechargerLeavesTheStationsAloneAndGoesToARechargerAgain()
+	{
+		ChargeTower tower = ExampleScene.Tower();
+		tower.ActivateTower();
+		GameObject recharger = ExampleScene.Make("Recharger", null, new Vector3(0, 0, 30));
+		recharger.AddComponent<Recharger>();
+		recharger.tag = "Recharger";
+		CitAI spent = Worker(new Vector3(3, 0, 1));
+		spent.waiting = true;
+		spent.availableCharge = 0.5f;
+		spent.chargeRate = 1;
+		Engine.Run(3);
+		ChargeStation left = ExampleScene.Child<ChargeStation>(tower);
+		CitAI other = Worker(new Vector3(4, 0, 1));
+		other.waiting = true;
+		other.chargeRate = 1;
+		Engine.Run(3);
+		Assert.Same(left.gameObject, other.destinationStation);
+		spent.roped = true;
+		Engine.Run(1);
+		spent.roped = false;
+		Assert.Equal("ChargeStationUsed", left.tag);
+		Assert.Same(other.gameObject, left.connectedCit);
+		Engine.Run(20);
+		Assert.Same(recharger, spent.destinationStation);
+		Assert.Equal(new[] { recharger }, GameObject.FindGameObjectsWithTag("RechargerUsed"));
 	}
 
 	[Fact]
@@ -181,6 +219,7 @@ public class WorkerTests : SceneTest
 		tower.ActivateTower();
 		CitAI worker = Worker(new Vector3(3, 4, 0));
 		worker.FindChargingStation();
+		GameObject station = worker.destinationStation;
 		worker.attacker = new GameObject("Bummer");
 		BummerAI bummer = worker.attacker.AddComponent<BummerAI>();
 		bummer.destinationCit = worker.gameObject;
@@ -191,6 +230,7 @@ public class WorkerTests : SceneTest
 		Assert.True(worker.respawning);
 		Assert.True(bummer.destinationCit == null && bummer.waiting);
 		Assert.Null(worker.destinationStation);
+		Assert.Equal("ChargeStationNotUsed", station.tag);
 	}
 
 	[Fact]

@@ -119,6 +119,7 @@ namespace UnityEngine
 	public class HingeJoint : Joint
 	{
 		public JointLimits limits;
+		public bool useLimits;
 	}
 
 	public static class Physics
