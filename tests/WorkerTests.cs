@@ -111,8 +111,9 @@ public class WorkerTests : SceneTest
 		Assert.All(workers, w => Assert.Equal("RechargerUsed", w.destinationStation.tag));
 		int[] dances = workers.Select(w => Enumerable.Range(1, 3).Single(d => w.citAnimator.GetBool("Dancing" + d))).Distinct().OrderBy(d => d).ToArray();
 		Assert.Equal(new[] { 1, 2, 3 }, dances);
-		while (workers[0].destinationStation.name != "Station")
+		for (int step = 0; step < 500 && workers[0].destinationStation.name != "Station"; step++)
 			Steps(1);
+		Assert.Equal("Station", workers[0].destinationStation.name);
 		Assert.True(workers[0].citAnimator.GetBool("Walking"));
 		Assert.Null(workers[0].destinationStation.GetComponent<ChargeStation>().connectedCit);
 		Engine.Run(8);
