@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class CenterOfMass : MonoBehaviour {
-	public Vector3 centerOfMass = new Vector3(0f,0f,0);
+	public Vector3 centerOfMass = Vector3.zero;
 
 	void Start () {
 		// Overrides the centre of mass that Unity computes from the colliders.

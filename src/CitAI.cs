@@ -380,7 +380,7 @@ public class CitAI : MonoBehaviour {
         // This lifts the worker by four times its Y scale so that, with ragdoll off, it does not
         // start inside the ground.
         transform.position = new Vector3(transform.position.x, transform.position.y + transform.localScale.y * 4, transform.position.z);
-        transform.rotation = new Quaternion(0f, 0f, 0f, 1);
+        transform.rotation = Quaternion.identity;
         gameObject.tag = "Cit";
         waiting = true;
         // There is a 2 second idle pause before FixedUpdate's waiting branch looks for a new

@@ -36,7 +36,7 @@ public class CitShell : MonoBehaviour {
                 Destroy(shellJoint);
             }
         
-            GameObject cit = (GameObject)Instantiate(newCit, rightShell.transform.position, new Quaternion(0f, 0f, 0f, 1)); //make a new ant cit
+            GameObject cit = (GameObject)Instantiate(newCit, rightShell.transform.position, Quaternion.identity); //make a new ant cit
             cit.tag = "CitSpawning";
             cit.transform.parent = this.gameObject.transform;
             CitAI citInfo = cit.GetComponent<CitAI>();

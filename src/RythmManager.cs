@@ -91,9 +91,9 @@ public class RythmManager : MonoBehaviour
 			print("Source Not Connected " + structureL + " " + structureR);
 		}
 		if (sourceConnected) {
-			GameObject nodeL = (GameObject)Instantiate(newNode, leftHand.ropeShotAttach.transform.position, new Quaternion(0, 0, 0, 1));
-			GameObject nodeR = (GameObject)Instantiate(newNode, rightHand.ropeShotAttach.transform.position, new Quaternion(0, 0, 0, 1));
-			GameObject nodeHose = (GameObject)Instantiate(newNodeHose, leftHand.ropeShotAttach.transform.position, new Quaternion(0, 0, 0, 1));
+			GameObject nodeL = (GameObject)Instantiate(newNode, leftHand.ropeShotAttach.transform.position, Quaternion.identity);
+			GameObject nodeR = (GameObject)Instantiate(newNode, rightHand.ropeShotAttach.transform.position, Quaternion.identity);
+			GameObject nodeHose = (GameObject)Instantiate(newNodeHose, leftHand.ropeShotAttach.transform.position, Quaternion.identity);
 			nodeHose.transform.parent = transform;
 			nodeL.transform.parent = nodeHose.transform;
 			nodeR.transform.parent = nodeHose.transform;
