@@ -9,7 +9,6 @@ public class CitBone : MonoBehaviour {
 
     void Start()
     {
-        CharacterController contr = parentCit.GetComponent<CharacterController>();
         citInfo = parentCit.GetComponent<CitAI>();
     }
 

@@ -35,7 +35,6 @@ public class CitShellCollectable : MonoBehaviour {
 
         audioClipPlayer.audioSource.PlayOneShot(audioClipPlayer.audioClips[0]); //counter sound
 
-        WaitForSeconds destroyWait = new WaitForSeconds(.2f);
         WaitForSeconds destroyWait2 = new WaitForSeconds(1.8f);
         WaitForSeconds destroyWait3 = new WaitForSeconds(5);
         StartCoroutine(collCounter.ShowCount(transform.position, textRotation));

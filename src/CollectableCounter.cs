@@ -32,7 +32,7 @@ public class CollectableCounter : MonoBehaviour
 		collectedCollectables++;
 		
 		// Text sits 2 world units above the pickup spot.
-		GameObject newText = FlyingText.GetObjects(collectedCollectables.ToString() + " of " + totalCollectables.ToString(), new Vector3(textPosition.x, textPosition.y+2, textPosition.z), textRotation);
+		FlyingText.GetObjects(collectedCollectables.ToString() + " of " + totalCollectables.ToString(), new Vector3(textPosition.x, textPosition.y+2, textPosition.z), textRotation);
 		
 		yield return null;
 	}

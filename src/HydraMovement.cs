@@ -24,7 +24,6 @@ public class HydraMovement : MonoBehaviour {
     public float brakeTorque = 200f;
     public float maxAngularVelocity = 1f;
     public float wheelsRotateTime = 1f;
-    private float xpeed;
     public Vector3 centerOfMass = new Vector3(0, -2, 0);
 	// Use this for initialization
 	void Start () {
