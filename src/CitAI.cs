@@ -8,7 +8,7 @@ using Pathfinding;
 /// </summary>
 public class CitAI : MonoBehaviour {
     public GameObject destinationStation;
-    private GameObject lastStation;
+    private GameObject lastRecharger;
     private ChargeStation destinationStationInfo;
     private Recharger rechargerInfo;
     public float chargeRate = 0.1f;
@@ -603,7 +603,7 @@ public class CitAI : MonoBehaviour {
                 else //if done recharging, look for new source
                 {
                     danceNumber = 0; //reset dance 
-                    lastStation = destinationStation;
+                    lastRecharger = destinationStation;
                     availableCharge = maxAvailableCharge;
                     recharging = false;
                     rechargerInfo.inUse = false;
@@ -621,7 +621,7 @@ public class CitAI : MonoBehaviour {
                     }
                     // The finished charger is retagged only after the new search; this is harmless
                     // because FindChargingStation looks at station tags, not charger tags.
-                    lastStation.tag = "Recharger";
+                    lastRecharger.tag = "Recharger";
                     if (destinationStation != null)
                     {
                         seeker.StartPath(transform.position, destinationStation.transform.position, OnPathComplete);

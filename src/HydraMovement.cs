@@ -47,8 +47,8 @@ public class HydraMovement : MonoBehaviour {
 	/// only, so yaw is not corrected.
 	/// </summary>
 	private void Stabilize(GameObject go){
-		Vector3 correctionAxis =Quaternion.AngleAxis(go.rigidbody.angularVelocity.magnitude * Mathf.Rad2Deg * stability / stSpeed, go.rigidbody.angularVelocity ) * go.transform.up;
-		Vector3 cross =  Vector3.Cross(correctionAxis,Vector3.up);
+		Vector3 predictedUp =Quaternion.AngleAxis(go.rigidbody.angularVelocity.magnitude * Mathf.Rad2Deg * stability / stSpeed, go.rigidbody.angularVelocity ) * go.transform.up;
+		Vector3 cross =  Vector3.Cross(predictedUp,Vector3.up);
 		go.rigidbody.AddTorque(new Vector3(cross.x*stSpeed, 0, cross.z*stSpeed),ForceMode.VelocityChange);
 	}
 	

@@ -52,7 +52,7 @@ public class PunchTrigger : MonoBehaviour {
 		swatterPreviouslyEnabled = swatterEnabled;
 	}
 	
-	private void HitCit(GameObject hitObject, CitShell shell){
+	private void HitShell(GameObject hitObject, CitShell shell){
 		// On the first hit of an unbroken shell both halves get rigidbodies and a fixed joint that
 		// breaks at shellOpenForce.
 		if (hitObject.rigidbody == null){
@@ -92,15 +92,15 @@ public class PunchTrigger : MonoBehaviour {
 	void OnTriggerEnter(Collider collision) {
 		if (swatterEnabled){
 			if(collision.gameObject.tag =="BummerBone"){
-				BummerBone boneType = collision.gameObject.GetComponent<BummerBone>();
-				BummerAI Bummer = boneType.bummerInfo;
-				Bummer.Punched(transform.parent.gameObject, collision.gameObject);
+				BummerBone boneInfo = collision.gameObject.GetComponent<BummerBone>();
+				BummerAI bummer = boneInfo.bummerInfo;
+				bummer.Punched(transform.parent.gameObject, collision.gameObject);
 			}
 			// A shell hit returns early, so a collectable test never follows it.
 			if(collision.gameObject.tag == "CitShell"){
 				CitShell shell = collision.gameObject.transform.parent.gameObject.GetComponent<CitShell>();
 				if (shell.broken == false){
-                    HitCit(collision.gameObject, shell);
+                    HitShell(collision.gameObject, shell);
 				}
 				return;
 			}

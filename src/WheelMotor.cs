@@ -49,9 +49,9 @@ public class WheelMotor : MonoBehaviour
 	{
 	    // Predicts where the body will point after its current spin, scaled by stability /
 	    // stSpeed; stSpeed must not be zero.
-	    Quaternion ACup = Quaternion.AngleAxis( go.rigidbody.angularVelocity.magnitude * Mathf.Rad2Deg * stability / stSpeed, go.rigidbody.angularVelocity);
+	    Quaternion predictedSpin = Quaternion.AngleAxis( go.rigidbody.angularVelocity.magnitude * Mathf.Rad2Deg * stability / stSpeed, go.rigidbody.angularVelocity);
 	    // The cross product with world up is the axis that tips the predicted up back to vertical.
-	    Vector3 torqueVector = Vector3.Cross(ACup * go.transform.up, Vector3.up);
+	    Vector3 torqueVector = Vector3.Cross(predictedSpin * go.transform.up, Vector3.up);
 	    // Y is dropped so righting never adds yaw; VelocityChange ignores the body's mass.
 	    go.rigidbody.AddTorque(new Vector3(torqueVector.x * stSpeed, 0f, torqueVector.z * stSpeed), ForceMode.VelocityChange);
 	}
